@@ -21,11 +21,18 @@ namespace Lanritra
     private StringFormat strform;
     private SolidBrush solidBrush;
     private Point[] points;
+    private AutoResetEvent autoResetEvent;
     
     protected override void Dispose( bool disposing ) {
       if( disposing ) {
         if( components != null ) {
           components.Dispose();
+        }
+        //atlaisvinam piesimo resursus, kai Piesti ju nebenaudoja
+        lock (this.brush) {
+          this.brush.Dispose();
+          this.verdanaFont.Dispose();
+          this.strform.Dispose();
         }
       }
       base.Dispose( disposing );
@@ -39,6 +46,7 @@ namespace Lanritra
       this.Name = "buttonas";
       this.Size = new System.Drawing.Size(74, 23);
       this.Load += new EventHandler(this.buttonas_Load);
+      this.Resize += new EventHandler(this.buttonas_Load);
       this.MouseClick += new MouseEventHandler(this.buttonas_MouseClick);
       this.MouseEnter += new EventHandler(this.buttonas_MouseEnter);
       this.MouseLeave += new EventHandler(this.buttonas_MouseLeave);
@@ -46,8 +54,8 @@ namespace Lanritra
     }
 
     public override string Text{
-      get{ return this.text; }
-      set{ this.text = value; }
+      get{ return base.Text; }
+      set{ this.text = value; base.Text = value; this.Invalidate(); }
     }
     
     
@@ -86,6 +94,11 @@ namespace Lanritra
       this.BackColor = backColor;
 			//pelytes grafikos tipas
 			this.Cursor = Cursors.Hand;
+			//pakeitus dydi perpiesiam visa mygtuka
+			this.ResizeRedraw = true;
+
+			//signalizuoja, kad jokia paspaudimo animacija nevyksta
+			this.autoResetEvent = new AutoResetEvent(true);
 
 			//mygtuko spalva
 			this.brush = new SolidBrush(this.btnColor);
@@ -109,16 +122,19 @@ namespace Lanritra
 		/// can call it directly.
 		/// </summary>
 		private void Piesti() {
-			//on a try block, because there's a null pointer exception when the form is closed and the thread handle's it
-			try {
+			Graphics g = null;
+			Matrix matrix = null;
+			//on a try block, because there's a null pointer exception when the form is closed and the thread handle's it;
+			//the lock lets the UI thread and the Klikas worker draw one at a time, as they share the brushes
+			lock (this.brush) try {
 				//sukuriame grafikos objektus
-				Graphics g = this.CreateGraphics();
+				g = this.CreateGraphics();
 				g.Clear(this.backColor);
 
 				// A new brush is made on each draw because txt_spalva changes on hover.
 				this.solidBrush = new SolidBrush(txt_spalva);
 				//teksto pielinimas transformuoja viksi sukant nuo centro
-				Matrix matrix = new Matrix();
+				matrix = new Matrix();
 				// Offsetting by half the lost size keeps the scaled shape centred; at Width 74 and
 				// scale 0.5 the shift is 74 * 0.5 / 2 = 18.5.
 				matrix.Translate(this.Width * (1f - this.scale) / 2f,
@@ -137,12 +153,12 @@ namespace Lanritra
 				//uzrasom tekstuka
 				g.DrawString(this.text, this.verdanaFont, this.solidBrush,
 						  this.rect, this.strform);
-
-				//freeinam grafikos resursus buhuuu
-				matrix.Dispose();
-				this.solidBrush.Dispose();
-				g.Dispose();
 			} catch {
+			} finally {
+				//freeinam grafikos resursus buhuuu
+				if (matrix != null) matrix.Dispose();
+				if (this.solidBrush != null) this.solidBrush.Dispose();
+				if (g != null) g.Dispose();
 			}
 		}
 
@@ -161,9 +177,8 @@ namespace Lanritra
 		}
 
 		private void buttonas_MouseClick(object sender, MouseEventArgs e) {
-			AutoResetEvent autoResetEvent = new AutoResetEvent(false);
 			//pasisandinam darba
-			ThreadPool.QueueUserWorkItem(new WaitCallback(Klikas), autoResetEvent);
+			ThreadPool.QueueUserWorkItem(new WaitCallback(Klikas), this.autoResetEvent);
 		}
 
 		private void Klikas(object state) {
@@ -173,6 +188,9 @@ namespace Lanritra
 			//kintamieji 20% 100%
 			float sumazinti = 0.2f, dydis = 1f;
 
+			//laukiam, kol baigsis ankstesnio paspaudimo animacija
+			((AutoResetEvent)state).WaitOne();
+
 			//is pradziu kintamasis turi buti nustatytas kaip absoliutus laikas
 			tik2 = Utility.Timer(DirectXTimer.GetAbsoluteTime);
 
@@ -181,7 +199,7 @@ namespace Lanritra
 			tik1 = 0;
 			i = 0;
 
-			// Each click starts from full size, even if an earlier animation was still running.
+			// Each click starts from full size, once the earlier click's animation has ended.
 			scale = 1f;
 			// Shrinking steps only after more than 0.0025 s of accumulated time and removes 3 * i
 			// each step, stopping once scale reaches 0.2.

@@ -62,13 +62,24 @@ namespace Lanritra
     public void ShowsBlueShapeOnYellowWithWhiteText() {
       using (Form form = new Form()) {
         Probe button = Show(form);
-        Bitmap shot = Capture(button);
-        int w = shot.Width, h = shot.Height;
-        Assert.True(Near(shot.GetPixel(4, h / 2), Blue));
-        Assert.True(Near(shot.GetPixel(w - 4, h / 2), Blue));
-        foreach (Point corner in new[] { new Point(0, 0), new Point(w - 1, 0), new Point(0, h - 1), new Point(w - 1, h - 1) })
-          Assert.True(Near(shot.GetPixel(corner.X, corner.Y), Yellow));
-        Assert.True(Count(shot, Color.White) > 0);
+        // Then resized after Load, larger and back, as docking or anchoring does.
+        foreach (Size size in new[] { button.Size, new Size(148, 46), new Size(74, 23) }) {
+          button.Size = size;
+          Pump(200);
+          Bitmap shot = Capture(button);
+          int w = shot.Width, h = shot.Height;
+          Assert.True(Near(shot.GetPixel(4, h / 2), Blue));
+          Assert.True(Near(shot.GetPixel(w - 4, h / 2), Blue));
+          foreach (Point corner in new[] { new Point(0, 0), new Point(w - 1, 0), new Point(0, h - 1), new Point(w - 1, h - 1) })
+            Assert.True(Near(shot.GetPixel(corner.X, corner.Y), Yellow));
+          Assert.True(Count(shot, Color.White) > 0);
+        }
+        bool changed = false;
+        button.TextChanged += delegate { changed = button.Text == ""; };
+        button.Text = "";
+        Pump(200);
+        Assert.True(changed);
+        Assert.Equal(0, Count(Capture(button), Color.White));
       }
     }
 
@@ -81,6 +92,9 @@ namespace Lanritra
         Bitmap shot = Capture(button);
         Assert.True(Count(shot, Red) > 0);
         Assert.Equal(0, Count(shot, Color.White));
+        // Hovering on and off while a click's animation runs repaints from the UI thread meanwhile.
+        button.Press();
+        for (int n = 0; n < 100; n++) { button.MouseOut(); button.MouseIn(); Pump(5); }
         button.MouseOut();
         Pump(200);
         shot = Capture(button);
@@ -94,6 +108,9 @@ namespace Lanritra
       using (Form form = new Form()) {
         Probe button = Show(form);
         bool shrunk = false;
+        // A second click while the first click's animation runs: the second animation follows
+        // the first, so the shape is still shrunk after 0.7 s.
+        button.Press();
         button.Press();
         Stopwatch watch = Stopwatch.StartNew();
         while (watch.ElapsedMilliseconds < 3000) {
@@ -106,7 +123,7 @@ namespace Lanritra
             }
           if (left >= 0 && right - left + 1 < shot.Width / 2) {
             Assert.InRange(left - (shot.Width - 1 - right), -2, 2);
-            shrunk = true;
+            shrunk |= watch.ElapsedMilliseconds > 700;
           }
           Application.DoEvents();
         }
