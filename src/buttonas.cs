@@ -274,12 +274,11 @@ namespace Lanritra
 			int w = this.Width, h = this.Height, sk = 10, sk1 = 2;
 			// With the default 74x23 size the eight points are (10,2), (37,0), (64,2), (74,11),
 			// (64,21), (37,23), (10,21) and (0,11).
-			Point[] poly = { new Point(sk, sk1), new Point(w / 2, 0),
+			this.points = new Point[] { new Point(sk, sk1), new Point(w / 2, 0),
 					 new Point(w - sk, sk1), new Point(w, h / 2),
 					 new Point(w - sk, h - sk1), new Point(w / 2, h), 
 					 new Point(sk, h - sk1), new Point(0, h / 2)
 				  };
-			this.points = poly;
 		}
 		
   }
