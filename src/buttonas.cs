@@ -271,13 +271,13 @@ namespace Lanritra
 
 		private void buttonas_Load(object sender, System.EventArgs e){
 			this.rect = new Rectangle(0, 0, this.Width, this.Height);
-			int w = this.Width, h = this.Height, sk = 10, sk1 = 2;
+			int w = this.Width, h = this.Height, insetX = 10, insetY = 2;
 			// With the default 74x23 size the eight points are (10,2), (37,0), (64,2), (74,11),
 			// (64,21), (37,23), (10,21) and (0,11).
-			this.points = new Point[] { new Point(sk, sk1), new Point(w / 2, 0),
-					 new Point(w - sk, sk1), new Point(w, h / 2),
-					 new Point(w - sk, h - sk1), new Point(w / 2, h), 
-					 new Point(sk, h - sk1), new Point(0, h / 2)
+			this.points = new Point[] { new Point(insetX, insetY), new Point(w / 2, 0),
+					 new Point(w - insetX, insetY), new Point(w, h / 2),
+					 new Point(w - insetX, h - insetY), new Point(w / 2, h), 
+					 new Point(insetX, h - insetY), new Point(0, h / 2)
 				  };
 		}
 		
